@@ -532,6 +532,7 @@ public class ArbiterController : MonoBehaviour
         MonsterDatabaseService.Save();
 
         Debug.Log("ARBITER → " + actor.MonsterData.Name + " вернулся в свой мир и снова доступен в аське");
+        monsterActorsController.ReleaseActor(actor);
         croupier.CompleteCurrentParticipant();
     }
 

@@ -290,7 +290,7 @@ public class ICQController : MonoBehaviour
     )
     {
         // Мужчины
-        if (gender == Gender.MALE)
+        if (gender == Gender.Male)
         {
             return speciesIndex switch
             {

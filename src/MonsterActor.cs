@@ -284,23 +284,16 @@ public class MonsterActor : MonoBehaviour
 
     private void InitializePointer(Component body)
     {
-        // A body without a MonsterActorPointer still works, but clicks on it do nothing.
-        MonsterActorPointer pointer = body.GetComponent<MonsterActorPointer>();
-
-        if (pointer == null)
-            return;
-
-        pointer.Initialize(this, arbiterController);
+        // A body without a MonsterActorPointer still works, but clicks on it do nothing. Pointers
+        // under the body, such as the duty-room pop-up's, are initialized with it.
+        foreach (MonsterActorPointer pointer in body.GetComponentsInChildren<MonsterActorPointer>(true))
+            pointer.Initialize(this, arbiterController);
     }
 
     private void ClearPointer(Component body)
     {
-        MonsterActorPointer pointer = body.GetComponent<MonsterActorPointer>();
-
-        if (pointer == null)
-            return;
-
-        pointer.Clear();
+        foreach (MonsterActorPointer pointer in body.GetComponentsInChildren<MonsterActorPointer>(true))
+            pointer.Clear();
     }
 
     // =====================================================

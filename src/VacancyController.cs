@@ -261,7 +261,7 @@ public class VacancyController : MonoBehaviour
     }
     
     /// <summary>
-    /// Searches from the newest entry, so if several are marked Current the most recent one gets
+    /// Searches from the newest entry, so if several are marked Working the most recent one gets
     /// the shift counts.
     /// </summary>
     private MonsterWorkData GetCurrentWorkData(MonsterData monster)
@@ -280,7 +280,7 @@ public class VacancyController : MonoBehaviour
                 continue;
             }
 
-            if (work.Status == WorkStatus.Current)
+            if (work.Status == WorkStatus.Working)
             {
                 return work;
             }
