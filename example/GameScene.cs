@@ -540,12 +540,12 @@ public class GameScene
             vacancy.ContractShifts = 2;
             vacancy.ShiftDuration = 2;
             vacancy.LifetimeDays = 8;
-            vacancy.Charisma = 14 + i;
-            vacancy.Patience = 12;
+            vacancy.Charisma = 18 + i;
+            vacancy.Patience = 17;
             vacancy.Learning = 0;
-            vacancy.Energy = 13;
+            vacancy.Energy = 17;
             vacancy.Carefulness = 0;
-            vacancy.Adaptability = 15 - i;
+            vacancy.Adaptability = 19 - i;
             vacancy.HasPreferredGender = i == 0;
             vacancy.PreferredGender = Gender.Female;
             vacancy.HasPreferredSpecies = i == 1;
