@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Serialization.Metadata;
 
@@ -156,7 +157,7 @@ namespace UnityEngine
             DefaultJsonTypeInfoResolver resolver = new DefaultJsonTypeInfoResolver();
             resolver.Modifiers.Add(UseSerializedFields);
 
-            return new JsonSerializerOptions { WriteIndented = indented, TypeInfoResolver = resolver };
+            return new JsonSerializerOptions { WriteIndented = indented, TypeInfoResolver = resolver, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         }
 
         private static void UseSerializedFields(JsonTypeInfo typeInfo)
