@@ -32,10 +32,15 @@ public class MonsterJobTests
         Assert.Equal(parts[1] + " " + parts[2], game.Shown("Contact1FirstName"));
         Assert.True(game.Narrated("Найден новый контакт: " + monster.Name));
         Assert.Contains(monster.Name, File.ReadAllText(TestGame.DatabasePath));
+        monster.ChatHistory.Add(new ChatMessageData(MessageSender.Monster, "Привет"));
+        MonsterDatabaseService.Save();
 
         MonsterDatabaseService.Initialize();
 
-        Assert.Equal(monster.Name, MonsterDatabaseService.GetAll().Single().Name);
+        MonsterData read = MonsterDatabaseService.GetAll().Single();
+        Assert.Equal(monster.Name, read.Name);
+        Assert.Equal(monster.Charisma, read.Charisma);
+        Assert.Equal("Привет", read.ChatHistory.Single().Text);
     }
 
     [Fact]

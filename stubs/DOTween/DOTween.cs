@@ -49,8 +49,6 @@ namespace DG.Tweening
 
         internal bool Waited => completion != null && !completion.Task.IsCompleted;
 
-        public bool IsActive() => !finished;
-
         public void Kill(bool complete = false)
         {
             if (finished)

@@ -14,10 +14,6 @@ namespace UnityEngine
         private bool activeCached;
         private Transform transformField;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         /// <summary>
         /// A new object starts active at the root, as in Unity; with typeof(RectTransform) among the
         /// types it is made as a UI object.

@@ -86,11 +86,6 @@ namespace UnityEngine
             PlayerLoop.QueueDestroy(obj);
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null, false);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return Instantiate(original, parent, false);
@@ -165,9 +160,17 @@ namespace UnityEngine
             return field.IsPublic || field.IsDefined(typeof(SerializeField), false);
         }
 
+        /// <summary>
+        /// Base class fields first, each class's in declaration order.
+        /// </summary>
         internal static IEnumerable<FieldInfo> SerializedFields(Type type)
         {
+            List<Type> chain = new List<Type>();
+
             for (Type current = type; current != null && current != typeof(object); current = current.BaseType)
+                chain.Insert(0, current);
+
+            foreach (Type current in chain)
             {
                 FieldInfo[] fields = current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
 

@@ -44,7 +44,6 @@ namespace UnityEngine
             Install();
 
             Time.time += Time.deltaTime;
-            Time.frameCount++;
 
             MonoBehaviour[] behaviours = Behaviours.ToArray();
 
@@ -120,7 +119,6 @@ namespace UnityEngine
             TweenReset?.Invoke();
             Gizmos.DrawnLines.Clear();
             Time.time = 0f;
-            Time.frameCount = 0;
             Install();
         }
 

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.Encodings.Web;
@@ -48,7 +47,6 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; } = 0.02f;
         public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Application
@@ -104,10 +102,8 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) => Values.Remove(key);
         public static void SetInt(string key, int value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
-        public static void SetFloat(string key, float value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
 
         public static int GetInt(string key, int defaultValue)
         {
@@ -123,14 +119,6 @@ namespace UnityEngine
         {
             Directory.CreateDirectory(Application.dataPath);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
-        }
-
-        /// <summary>
-        /// Forgets what is in memory, so the next read loads the file again.
-        /// </summary>
-        internal static void Reload()
-        {
-            values = null;
         }
     }
 
@@ -167,7 +155,7 @@ namespace UnityEngine
 
             typeInfo.Properties.Clear();
 
-            foreach (FieldInfo field in Object.SerializedFields(typeInfo.Type).Reverse())
+            foreach (FieldInfo field in Object.SerializedFields(typeInfo.Type))
             {
                 JsonPropertyInfo property = typeInfo.CreateJsonPropertyInfo(field.FieldType, field.Name);
                 property.Get = field.GetValue;

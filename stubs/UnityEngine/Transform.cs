@@ -25,22 +25,13 @@ namespace UnityEngine
             set { localPosition = parentField == null ? value : value - parentField.position; }
         }
 
-        public Transform parent
-        {
-            get { return parentField; }
-            set { SetParent(value, true); }
-        }
+        public Transform parent => parentField;
 
         public int childCount => children.Count;
 
         public Transform GetChild(int index)
         {
             return children[index];
-        }
-
-        public void SetParent(Transform newParent)
-        {
-            SetParent(newParent, true);
         }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
