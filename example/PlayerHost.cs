@@ -112,11 +112,8 @@ public class PlayerHost
         if (target == null)
             return false;
 
-        foreach (Component component in target.GetComponentsInChildren<Component>(true))
+        foreach (Component component in target.GetComponents<Component>())
         {
-            if (component.gameObject != target)
-                continue;
-
             foreach (MethodInfo method in component.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 ParameterInfo[] parameters = method.GetParameters();

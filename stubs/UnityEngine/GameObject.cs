@@ -114,9 +114,17 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponents<T>()
         {
-            return GetComponentsInChildren<T>(false);
+            List<T> result = new List<T>();
+
+            foreach (Component component in Components)
+            {
+                if (component is T found)
+                    result.Add(found);
+            }
+
+            return result.ToArray();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
