@@ -505,13 +505,12 @@ public class GameScene
         return item;
     }
 
-    private WorkRiskController riskController;
     private WorkerReturnController workerReturn;
     private VacancyCardController vacancyCardController;
 
     private void BuildVacancies(Transform root)
     {
-        riskController = Make<WorkRiskController>("Risks", root);
+        Risks = Make<WorkRiskController>("Risks", root);
         workerReturn = Make<WorkerReturnController>("WorkerReturn", root);
         Vacancies = Make<VacancyController>("Vacancies", root);
         VacancyRoutes = Make<VacancyRouteController>("VacancyRoutes", root);
@@ -588,7 +587,7 @@ public class GameScene
         Set(Vacancies, "croupier", Croupier);
         Set(Vacancies, "vacancyMapGenerator", mapGenerator);
         Set(Vacancies, "vacancyRouteController", VacancyRoutes);
-        Set(Vacancies, "workRiskController", riskController);
+        Set(Vacancies, "workRiskController", Risks);
         Set(Vacancies, "workerReturnController", workerReturn);
         Set(Vacancies, "vacancies", VacancyAssets.ToArray());
         Set(Vacancies, "maxActiveVacancies", 2);
@@ -682,7 +681,6 @@ public class GameScene
         DemoRisks = Make<DemoRiskController>("DemoRisks", root);
         Set(DemoRisks, "firstRiskTurn", 4);
         Set(DemoRisks, "turnsBetweenRisks", 3);
-        Risks = riskController;
         Set(Risks, "useDemoRisks", true);
         Set(Risks, "demoRiskController", DemoRisks);
         Set(Risks, "checkEveryTurns", 2);
