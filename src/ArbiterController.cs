@@ -67,11 +67,6 @@ public class ArbiterController : MonoBehaviour
             return false;
         }
 
-        // The actor's home and ready bodies are released before a map body is taken at the station
-        // end of the path.
-        actor.ReturnHomeBody();
-        actor.ReturnReadyBody();
-
         bool pathBuilt = roadPathfinder.BuildPath(bananaAddress, inquisitionAddress);
 
         if (pathBuilt == false)
@@ -96,6 +91,11 @@ public class ArbiterController : MonoBehaviour
             Debug.LogWarning("ARBITER → " + monster.Name + " не получил MobMap для ухода домой");
             return false;
         }
+
+        // The actor's home and ready bodies are released only once a map body is taken at the
+        // station end of the path, so a refused send-home leaves the monster where it was.
+        actor.ReturnHomeBody();
+        actor.ReturnReadyBody();
 
         WhiteMobEvents.Add(actor, WhiteMobTask.BaseToStation);
 

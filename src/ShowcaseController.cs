@@ -112,7 +112,7 @@ public class ShowcaseController : MonoBehaviour
     {
         for (int i = 0; i < currentItems.Count; i++)
         {
-            if (currentItems[i] == null)
+            if (currentItems[i] == null && slots[i] != null)
                 return i;
         }
 

@@ -42,6 +42,7 @@ public class SwapPuzzleController : MonoBehaviour, IWorkMiniGame
     // Если currentPositions[i] == i — плитка на своём месте.
     private int[] currentPositions;
     private Vector3[] hintReturnPositions;
+    private Vector2[] solvedPositions;
 
     private int movesCount;
     private int hintsLeft;
@@ -73,6 +74,15 @@ public class SwapPuzzleController : MonoBehaviour, IWorkMiniGame
             return;
         }
 
+        // The first start records where each tile stands on the solved board, so a later start puts
+        // tiles left displaced by a stopped game or hint back there.
+        bool firstStart = currentPositions == null;
+
+        if (firstStart)
+        {
+            solvedPositions = new Vector2[tiles.Length];
+        }
+
         currentPositions = new int[tiles.Length];
         hintReturnPositions = new Vector3[tiles.Length];
 
@@ -92,6 +102,13 @@ public class SwapPuzzleController : MonoBehaviour, IWorkMiniGame
             // cannot overwrite the reset.
             tile.DOKill(false);
             tile.localScale = Vector3.one;
+
+            if (firstStart)
+            {
+                solvedPositions[i] = tile.anchoredPosition;
+            }
+
+            tile.anchoredPosition = solvedPositions[i];
 
             SetupTileClick(tile, i);
         }
@@ -513,7 +530,7 @@ public class SwapPuzzleController : MonoBehaviour, IWorkMiniGame
             // this, tiles[slot].position marks where tile id belongs in the solved layout.
             int tileIndex = currentPositions[slot];
 
-            if (tileIndex < 0 || tileIndex >= finalPositions.Length)
+            if (tileIndex < 0 || tileIndex >= finalPositions.Length || tiles[slot] == null)
             {
                 continue;
             }

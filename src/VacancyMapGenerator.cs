@@ -51,9 +51,10 @@ public class VacancyMapGenerator : MonoBehaviour
             return;
         }
 
-        // Only the pop-up is hidden; the pin's own transform keeps its scale here.
+        // The pin is hidden after Unregister, whose stop of the pulse resets its scale to one.
         pin.PopUpTransform.localScale = Vector3.zero;
         pinController.Unregister(pin);
+        pin.PinTransform.localScale = Vector3.zero;
     }
 
     private PinBundle GetPinByAddress(CityAddress address)

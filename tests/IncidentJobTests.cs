@@ -72,6 +72,11 @@ public class IncidentJobTests
         game.Do("call SwapGame StartPuzzle");
         Assert.NotEqual("4", game.Shown("SwapCorrect"));
 
+        game.Do("call SwapGame FinishGame");
+        game.Do("call SwapGame StartGame");
+        Assert.All(Tiles(game), tile => Assert.Equal(Home(tile.index), tile.rect.anchoredPosition));
+        game.Do("call SwapGame StartPuzzle");
+
         game.Do("call SwapGame HintPointerDown");
         Assert.All(Tiles(game), tile => Assert.Equal(Home(tile.index), tile.rect.anchoredPosition));
         game.Do("call SwapGame HintPointerUp");

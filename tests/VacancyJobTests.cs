@@ -26,6 +26,7 @@ public class VacancyJobTests
 
         Assert.True(game.TurnUntil(() => !game.Scene.Vacancies.ActiveVacancies.Contains(runtime)));
         Assert.Equal(VacancyStatus.Expired, runtime.Status);
+        Assert.Equal(Vector3.zero, icon.localScale);
         Assert.True(game.Narrated(runtime.Vacancy.CompanyName + " / " + runtime.Vacancy.PositionName + " отправлена в архив"));
     }
 
