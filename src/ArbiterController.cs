@@ -292,7 +292,7 @@ public class ArbiterController : MonoBehaviour
 
             if (tookHomeBody)
             {
-                actor.MonsterData.StatusIndex = 0;
+                actor.MonsterData.StatusIndex = (int)MonsterStatus.Unemployed;
                 WhiteMobEvents.Remove(actor);
                 actor.ReturnMapBody();
 
@@ -312,7 +312,7 @@ public class ArbiterController : MonoBehaviour
 
         if (tookWaitingHomeBody)
         {
-            actor.MonsterData.StatusIndex = 0;
+            actor.MonsterData.StatusIndex = (int)MonsterStatus.Unemployed;
             WhiteMobEvents.Remove(actor);
             actor.ReturnMapBody();
 
@@ -517,15 +517,15 @@ public class ArbiterController : MonoBehaviour
     }
 
     /// <summary>
-    /// Location and StatusIndex are reset to 0 before saving, so the saved database reflects that
-    /// the monster has left.
+    /// Location and StatusIndex are reset to World and Unemployed before saving, so the saved
+    /// database reflects that the monster has left.
     /// </summary>
     private void LeaveCity(MonsterActor actor)
     {
         Debug.Log("ARBITER → " + actor.MonsterData.Name + " ушёл через НИИ");
 
-        actor.MonsterData.Location = 0;
-        actor.MonsterData.StatusIndex = 0;
+        actor.MonsterData.Location = (int)CityAddressType.World;
+        actor.MonsterData.StatusIndex = (int)MonsterStatus.Unemployed;
 
         WhiteMobEvents.Remove(actor);
         actor.ReturnMapBody();
@@ -542,7 +542,7 @@ public class ArbiterController : MonoBehaviour
     }
 
     /// <summary>
-    /// StatusIndex 1 means heading to work and 2 means heading to base. Any other value ends the
+    /// ToWork means heading to work and FromWork means heading to base. Any other value ends the
     /// turn without moving. This matches NeedsColoredTurn.
     /// </summary>
     private async UniTaskVoid RunColoredTurn(int index, int diceResult)
@@ -565,11 +565,11 @@ public class ArbiterController : MonoBehaviour
 
         ColoredMobTask task;
 
-        if (actor.MonsterData.StatusIndex == 1)
+        if (actor.MonsterData.StatusIndex == (int)MonsterStatus.ToWork)
         {
             task = ColoredMobTask.ToWork;
         }
-        else if (actor.MonsterData.StatusIndex == 2)
+        else if (actor.MonsterData.StatusIndex == (int)MonsterStatus.FromWork)
         {
             task = ColoredMobTask.ToBase;
         }
@@ -970,14 +970,14 @@ public class ArbiterController : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets StatusIndex 3, which NeedsColoredTurn does not accept, so a monster at work gets no
+    /// Sets the Busy status, which NeedsColoredTurn does not accept, so a monster at work gets no
     /// coloured turns. The shift length comes from the vacancy.
     /// </summary>
     private void StartWork(MonsterActor actor, VacancyRuntime vacancy)
     {
         ClearColorRoute(actor);
 
-        actor.MonsterData.StatusIndex = 3;
+        actor.MonsterData.StatusIndex = (int)MonsterStatus.Busy;
         vacancy.WorkTurnsRemaining = vacancy.Vacancy.ShiftDuration;
 
         coloredMobs.Remove(actor);
@@ -1054,7 +1054,7 @@ public class ArbiterController : MonoBehaviour
             return false;
         }
 
-        return actor.MonsterData.StatusIndex == 1
-            || actor.MonsterData.StatusIndex == 2;
+        return actor.MonsterData.StatusIndex == (int)MonsterStatus.ToWork
+            || actor.MonsterData.StatusIndex == (int)MonsterStatus.FromWork;
     }
 }

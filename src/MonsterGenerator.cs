@@ -47,8 +47,8 @@ public static class MonsterGenerator
             PortraitCount
         );
 
-        // Every new monster starts at status 0 and practice 0 in the ClientType tables.
-        monster.StatusIndex = 0;
+        // Every new monster starts Unemployed and at practice 0 in the ClientType tables.
+        monster.StatusIndex = (int)MonsterStatus.Unemployed;
         monster.PracticeIndex = 0;
 
         // =================================================

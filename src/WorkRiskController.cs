@@ -127,8 +127,8 @@ public class WorkRiskController : MonoBehaviour
             return false;
         }
 
-        // Only monsters with StatusIndex 3 are eligible.
-        if (runtime.Monster.StatusIndex != 3)
+        // Only Busy monsters are eligible.
+        if (runtime.Monster.StatusIndex != (int)MonsterStatus.Busy)
         {
             return false;
         }

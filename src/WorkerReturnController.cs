@@ -73,7 +73,7 @@ public class WorkerReturnController : MonoBehaviour
          }
 
          // Монстр должен быть физически на карте.
-         if (vacancyRuntime.Monster.StatusIndex != 3)
+         if (vacancyRuntime.Monster.StatusIndex != (int)MonsterStatus.Busy)
          {
             continue;
          }
@@ -114,9 +114,9 @@ public class WorkerReturnController : MonoBehaviour
                continue;
             }
 
-            // The status goes to 2 before the vacancy is closed, so the close logic sees the
+            // The status goes to FromWork before the vacancy is closed, so the close logic sees the
             // monster already leaving.
-            vacancyRuntime.Monster.StatusIndex = 2;
+            vacancyRuntime.Monster.StatusIndex = (int)MonsterStatus.FromWork;
 
             RegisterReturning(vacancyRuntime);
             vacancyController.CloseWorkedVacancy(vacancyRuntime, currentTurn);
@@ -141,7 +141,7 @@ public class WorkerReturnController : MonoBehaviour
                   continue;
                }
 
-               vacancyRuntime.Monster.StatusIndex = 2;
+               vacancyRuntime.Monster.StatusIndex = (int)MonsterStatus.FromWork;
 
                WhiteMobEvents.Add(actor, WhiteMobTask.WorkToBase, vacancyRuntime);
 
@@ -187,17 +187,17 @@ public class WorkerReturnController : MonoBehaviour
          return;
       }
 
-      // The duty room body is freed on arrival, and the status goes to 4 while a base place is
-      // looked for.
+      // The duty room body is freed on arrival, and the status goes to Resting while a base place
+      // is looked for.
       actor.ReturnReadyBody();
-      runtime.Monster.StatusIndex = 4;
+      runtime.Monster.StatusIndex = (int)MonsterStatus.Resting;
 
       // On an instant place the runtime is dropped from the list without the wait flags being set.
       if (actor.TakeHomeBody())
       {
          actor.ReturnMapBody();
 
-         runtime.Monster.StatusIndex = 0;
+         runtime.Monster.StatusIndex = (int)MonsterStatus.Unemployed;
          returningVacancies.Remove(runtime);
 
          Debug.Log("HOME → " + runtime.Monster.Name + " сразу получил место на базе");
@@ -249,7 +249,7 @@ public class WorkerReturnController : MonoBehaviour
          if (actor.TakeHomeBody())
          {
             runtime.WaitingForHome = false;
-            runtime.Monster.StatusIndex = 0;
+            runtime.Monster.StatusIndex = (int)MonsterStatus.Unemployed;
 
             actor.ReturnMapBody();
             returningVacancies.RemoveAt(i);
@@ -264,12 +264,12 @@ public class WorkerReturnController : MonoBehaviour
             Debug.Log("HOME → " + runtime.Monster.Name + " ждёт место: " + string.Format("{0}/{1}", runtime.HomeWaitTurns, maxHomeWaitTurns));
             GameNarrator.Arb(runtime.Monster.Name + " ждёт место на базе: " + string.Format("{0}/{1}", runtime.HomeWaitTurns, maxHomeWaitTurns));
 
-            // Once the wait limit is hit, the status is reset to 0 and the worker is sent away as
-            // a white mob event; the map body is not returned on this path.
+            // Once the wait limit is hit, the status is reset to Unemployed and the worker is sent
+            // away as a white mob event; the map body is not returned on this path.
             if (runtime.HomeWaitTurns >= maxHomeWaitTurns)
             {
                runtime.WaitingForHome = false;
-               runtime.Monster.StatusIndex = 0;
+               runtime.Monster.StatusIndex = (int)MonsterStatus.Unemployed;
 
                WhiteMobEvents.Add(actor, WhiteMobTask.BaseToStation, runtime);
 
