@@ -607,8 +607,8 @@ public class GameScene
         Text("EmptyFormText", emptyForm, "Анкета пуста");
         Transform tired = Make("TiredEmployee", card).transform;
         Set(VacancyCard, "mobStatementName", Text("StatementName", tired));
-        Set(VacancyCard, "emptyFormWidow", emptyForm);
-        Set(VacancyCard, "tiredEmployeeWidow", tired);
+        Set(VacancyCard, "emptyFormWindow", emptyForm);
+        Set(VacancyCard, "tiredEmployeeWindow", tired);
 
         foreach (string skill in new[] { "Charisma", "Patience", "Learning", "Energy", "Carefulness", "Adaptability" })
         {

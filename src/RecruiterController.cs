@@ -33,8 +33,8 @@ public class RecruiterController : MonoBehaviour
         defaultPortrait = vacancyCardBundle.Portrait.sprite;
         // Both popups start collapsed at zero scale; they are opened by tweening scale to one, not
         // by toggling the object.
-        vacancyCardBundle.EmptyFormWidow.localScale = Vector3.zero;
-        vacancyCardBundle.TiredEmployeeWidow.localScale = Vector3.zero;
+        vacancyCardBundle.EmptyFormWindow.localScale = Vector3.zero;
+        vacancyCardBundle.TiredEmployeeWindow.localScale = Vector3.zero;
     }
 
     public void SetVacancy(VacancyRuntime runtime)
@@ -54,8 +54,8 @@ public class RecruiterController : MonoBehaviour
         VacancySO vacancy = runtime.Vacancy;
         
         ClearMonster();
-        vacancyCardBundle.EmptyFormWidow.localScale = Vector3.zero;
-        vacancyCardBundle.TiredEmployeeWidow.localScale = Vector3.zero;
+        vacancyCardBundle.EmptyFormWindow.localScale = Vector3.zero;
+        vacancyCardBundle.TiredEmployeeWindow.localScale = Vector3.zero;
         // Only traits the vacancy actually asks for (value above zero) get a visible diagram.
         SetActiveDiagrams(vacancy);
 
@@ -78,8 +78,8 @@ public class RecruiterController : MonoBehaviour
         vacancyCardBundle.CarefulnessVacancyFill.fillAmount = 0f;
         vacancyCardBundle.AdaptabilityVacancyFill.fillAmount = 0f;
         HideAllDiagrams();
-        vacancyCardBundle.EmptyFormWidow.localScale = Vector3.zero;
-        vacancyCardBundle.TiredEmployeeWidow.localScale = Vector3.zero;
+        vacancyCardBundle.EmptyFormWindow.localScale = Vector3.zero;
+        vacancyCardBundle.TiredEmployeeWindow.localScale = Vector3.zero;
     }
 
     void SetActiveDiagrams(VacancySO vacancy)
@@ -325,9 +325,9 @@ public class RecruiterController : MonoBehaviour
         {
             // Killing the running tween before resetting scale lets repeated clicks restart the
             // pop-in from zero instead of fighting an open or close tween.
-            DOTween.Kill(vacancyCardBundle.EmptyFormWidow, false);
-            vacancyCardBundle.EmptyFormWidow.localScale = Vector3.zero;
-            vacancyCardBundle.EmptyFormWidow
+            DOTween.Kill(vacancyCardBundle.EmptyFormWindow, false);
+            vacancyCardBundle.EmptyFormWindow.localScale = Vector3.zero;
+            vacancyCardBundle.EmptyFormWindow
                 .DOScale(Vector3.one, 0.3f)
                 .SetEase(Ease.OutBack);
 
@@ -339,9 +339,9 @@ public class RecruiterController : MonoBehaviour
         if (currentMonster.Burnout > 75)
         {
             vacancyCardBundle.MobStatementName.text = currentMonster.Name;
-            DOTween.Kill(vacancyCardBundle.TiredEmployeeWidow, false);
-            vacancyCardBundle.TiredEmployeeWidow.localScale = Vector3.zero;
-            vacancyCardBundle.TiredEmployeeWidow
+            DOTween.Kill(vacancyCardBundle.TiredEmployeeWindow, false);
+            vacancyCardBundle.TiredEmployeeWindow.localScale = Vector3.zero;
+            vacancyCardBundle.TiredEmployeeWindow
                 .DOScale(Vector3.one, 0.3f)
                 .SetEase(Ease.OutBack);
             return;
@@ -397,16 +397,16 @@ public class RecruiterController : MonoBehaviour
 
     public void CloseEmptyForm()
     {
-        DOTween.Kill(vacancyCardBundle.EmptyFormWidow, false);
-        vacancyCardBundle.EmptyFormWidow
+        DOTween.Kill(vacancyCardBundle.EmptyFormWindow, false);
+        vacancyCardBundle.EmptyFormWindow
             .DOScale(Vector3.zero, 0.3f)
             .SetEase(Ease.InBack);
     }
 
     public void CloseTiredEmployee()
     {
-        DOTween.Kill(vacancyCardBundle.TiredEmployeeWidow, false);
-        vacancyCardBundle.TiredEmployeeWidow
+        DOTween.Kill(vacancyCardBundle.TiredEmployeeWindow, false);
+        vacancyCardBundle.TiredEmployeeWindow
             .DOScale(Vector3.zero, 0.3f)
             .SetEase(Ease.InBack);
     }

@@ -15,8 +15,8 @@ public class VacancyCardBundle : MonoBehaviour
 
     [Header("Окна")]
     [SerializeField] private TMP_Text mobStatementName;
-    [SerializeField] private Transform emptyFormWidow;
-    [SerializeField] private Transform tiredEmployeeWidow;
+    [SerializeField] private Transform emptyFormWindow;
+    [SerializeField] private Transform tiredEmployeeWindow;
 
     [Header("Диаграммы")]
     [SerializeField] private GameObject charisma;
@@ -59,8 +59,8 @@ public class VacancyCardBundle : MonoBehaviour
     public Image Portrait => portrait;
     public TMP_Text MobName => mobName;
     public TMP_Text MobStatementName => mobStatementName;
-    public Transform EmptyFormWidow => emptyFormWidow;
-    public Transform TiredEmployeeWidow => tiredEmployeeWidow;
+    public Transform EmptyFormWindow => emptyFormWindow;
+    public Transform TiredEmployeeWindow => tiredEmployeeWindow;
     public GameObject Charisma => charisma;
     public GameObject Patience => patience;
     public GameObject Learning => learning;
