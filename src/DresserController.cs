@@ -193,10 +193,10 @@ public class DresserController : MonoBehaviour
         if (slot == null || slot.PopUp == null)
             return;
 
-        FillMod(slot.PopUp.ModCarisma, item.CharismaModifier);
+        FillMod(slot.PopUp.ModCharisma, item.CharismaModifier);
         FillMod(slot.PopUp.ModPatience, item.PatienceModifier);
         FillMod(slot.PopUp.ModLearning, item.LearningModifier);
-        FillMod(slot.PopUp.ModIEnergy, item.EnergyModifier);
+        FillMod(slot.PopUp.ModEnergy, item.EnergyModifier);
         FillMod(slot.PopUp.ModCarefulness, item.CarefulnessModifier);
         FillMod(slot.PopUp.ModAdaptability, item.AdaptabilityModifier);
     }

@@ -22,10 +22,10 @@ public class EquipPopUpBundle : MonoBehaviour
 
     [SerializeField] private Transform popUpTransform;
 
-    public ModBundle ModCarisma => modCarisma;
+    public ModBundle ModCharisma => modCarisma;
     public ModBundle ModPatience => modPatience;
     public ModBundle ModLearning => modLearning;
-    public ModBundle ModIEnergy => modIEnergy;
+    public ModBundle ModEnergy => modIEnergy;
     public ModBundle ModCarefulness => modCarefulness;
     public ModBundle ModAdaptability => modAdaptability;
 
