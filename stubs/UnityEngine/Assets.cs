@@ -63,12 +63,3 @@ namespace UnityEngine
         }
     }
 }
-
-namespace UnityEngine.Rendering
-{
-    public enum ShadowCastingMode
-    {
-        Off,
-        On
-    }
-}
